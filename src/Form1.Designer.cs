@@ -137,6 +137,7 @@ namespace VennPlex
             // splitContainer1.Panel1
             // 
             this.splitContainer1.Panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.splitContainer1_Panel1_Paint);
+            this.splitContainer1.Panel1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.splitContainer1_Panel1_MouseClick);
             this.splitContainer1.Size = new System.Drawing.Size(500, 376);
             this.splitContainer1.SplitterDistance = 347;
             this.splitContainer1.TabIndex = 1;

@@ -698,11 +698,46 @@ namespace VennPlex
         #endregion
 
         #region Load data
+        private void loadcsvToolStripMenuItemClock(object sender, EventArgs e)
+        {
+            openFileDialog1.FileName = "*.csv";
+            loadData(false);
+        }
+
+        private void loadToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            openFileDialog1.FileName = "*.xls";
+            loadData(true);
+        }
+
+        /// <summary>
+        /// Each row of the workbook's sheet becomes one line of the CSV layout. A row ends at its
+        /// last cell that holds a value.
+        /// </summary>
+        private TextReader readXls(string fileName)
+        {
+            Excel.Application excelApp = new Excel.Application();
+            Excel.Workbook wkbook = excelApp.Workbooks.Open(fileName);
+            Excel.Worksheet ws = (Excel.Worksheet)wkbook.ActiveSheet;
+            object[,] cells = (object[,])ws.UsedRange.Value2;
+            StringBuilder inlines = new StringBuilder();
+            for (int i = 1; i <= cells.GetLength(0); i++)
+            {
+                int last = cells.GetLength(1);
+                while (last > 0 && cells[i, last] == null) last--;
+                for (int j = 1; j <= last; j++)
+                    inlines.Append((j > 1 ? "," : "") + Convert.ToString(cells[i, j], System.Globalization.CultureInfo.InvariantCulture));
+                inlines.AppendLine();
+            }
+            ((Excel._Workbook)wkbook).Close(Missing.Value, Missing.Value, Missing.Value);
+            return new StringReader(inlines.ToString());
+        }
+
         /// <summary>
         /// Reads pairs of columns, identifier then perm, one pair per list, and files each distinct
         /// identifier under the region given by the lists that hold it and by its direction.
         /// </summary>
-        private void loadcsvToolStripMenuItemClock(object sender, EventArgs e)
+        private void loadData(bool fromXls)
         {
             try
             {
@@ -718,10 +753,9 @@ namespace VennPlex
                     perms[i] = new ArrayList();
                 }
 
-                openFileDialog1.FileName = "*.csv";
                 if (openFileDialog1.ShowDialog() == DialogResult.OK)
                 {
-                    using (StreamReader sr = new StreamReader(openFileDialog1.FileName))
+                    using (TextReader sr = fromXls ? readXls(openFileDialog1.FileName) : new StreamReader(openFileDialog1.FileName))
                     {
                         string inline;
                         //format of input:
@@ -991,7 +1025,7 @@ namespace VennPlex
             }
             // The region number is a slot index as shown by Sequence. It selects that slot's up,
             // contra or down genes.
-            if (region > outnum || region < 0)
+            if (region >= outnum || region < 0)
             {
                 MessageBox.Show("Input Error: Input is not a valid region number.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
