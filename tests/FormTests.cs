@@ -18,7 +18,7 @@ public class FormTests : IDisposable
 {
     private const string TwoLists = "a,1,a,-1\nb,-2,b,-1\nc,1,d,-3\n";
     private readonly Form1 form = new Form1();
-    private readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+    private readonly string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetRandomFileName());
 
     public FormTests()
     {
