@@ -23,6 +23,8 @@ public class FormTests : IDisposable
     public FormTests()
     {
         Directory.CreateDirectory(dir);
+        foreach (string name in new[] { "openFileDialog1", "saveFileDialog1" })
+            ((FileDialog)Field(name)).InitialDirectory = dir;
         form.Show();
     }
 
