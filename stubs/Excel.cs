@@ -92,7 +92,7 @@ namespace Microsoft.Office.Interop.Excel
                     for (int j = 0; j < columns; j++)
                     {
                         ICell cell = sheet.GetRow(i)?.GetCell(j);
-                        if (cell != null) values[i + 1, j + 1] = cell.CellType == CellType.Numeric ? (object)cell.NumericCellValue : cell.ToString();
+                        if (cell != null && cell.CellType != CellType.Blank) values[i + 1, j + 1] = cell.CellType == CellType.Numeric ? (object)cell.NumericCellValue : cell.ToString();
                     }
                 return values;
             }
