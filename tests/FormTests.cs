@@ -24,7 +24,7 @@ public class FormTests : IDisposable
     {
         Directory.CreateDirectory(dir);
         foreach (string name in new[] { "openFileDialog1", "saveFileDialog1" })
-            ((FileDialog)Field(name)).InitialDirectory = dir;
+            ((FileDialog)Field(name)).InitialDirectory = AppDomain.CurrentDomain.BaseDirectory;
         form.Show();
     }
 
