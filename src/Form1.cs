@@ -312,6 +312,8 @@ namespace VennPlex
 
             // draw venn diagram
             double ratio = (double)(resultNum[0] + resultNum[2]) / (double)(resultNum[3] + resultNum[5]);
+            // Two lists with no genes of their own are as large as each other.
+            if (double.IsNaN(ratio)) ratio = 1;
             // A positive ratio means list 1 has at least as many genes as list 2. Otherwise the
             // reciprocal is negated, so the sign tells which list is larger and the size tells by
             // how much.
@@ -427,20 +429,20 @@ namespace VennPlex
 
             // Circle sizes change with the ratios of the list totals. Each change is 5 units per
             // unit of ratio, capped at 20 units, so no circle grows or shrinks by more than 100
-            // pixels at graphScan 5.
+            // pixels at graphScan 5. A total of zero divides as one.
             if (set1Sum > set2Sum && set1Sum > set3Sum)
             {
                 if (set2Sum > set3Sum)
                 {
                     // Example: totals of 40, 20 and 10 shrink circleSize by min(100, 2*25) = 50
                     // and grow radius2 by min(100, 4*25) = 100.
-                    circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)(set3Sum)) * 5 * graphScan));
-                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)(set3Sum)) * 5 * graphScan));
+                    circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
+                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
                 }
                 else
                 {
-                    radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)(set2Sum)) * 5 * graphScan));
-                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)(set2Sum)) * 5 * graphScan));
+                    radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
+                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
                 }
             }
             else
@@ -449,26 +451,26 @@ namespace VennPlex
                 {
                     if (set1Sum > set3Sum)
                     {
-                        circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)(set3Sum)) * 5 * graphScan));
-                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)(set3Sum)) * 5 * graphScan));
+                        circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
+                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
                     }
                     else
                     {
-                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)(set1Sum)) * 5 * graphScan));
-                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)(set1Sum)) * 5 * graphScan));
+                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
+                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
                     }
                 }
                 else
                 {
                     if (set2Sum > set1Sum)
                     {
-                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)(set1Sum)) * 5 * graphScan));
-                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)(set1Sum)) * 5 * graphScan));
+                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
+                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
                     }
                     else
                     {
-                        radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)(set2Sum)) * 5 * graphScan));
-                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)(set2Sum)) * 5 * graphScan));
+                        radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
+                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
                     }
                 }
             }
@@ -786,7 +788,9 @@ namespace VennPlex
                             }
                             for (int i = 1; i < instr.Length; i += 2)//perm
                             {
-                                if (instr[i].Length == 0) continue;
+                                // A perm is skipped with its id, so the two lists stay in step; an
+                                // empty perm beside an id counts as up.
+                                if (instr[i - 1].Length == 0) continue;
                                 perms[(i - 1) / 2].Add(instr[i]);
                             }
                         }
@@ -924,7 +928,7 @@ namespace VennPlex
 
             if (fileDialog.FileName != "")
             {
-                Image image = (Image)metafile.Clone();
+                Image image = metafile;
                 // FilterIndex is 1-based and follows the order of the Filter string.
                 switch (fileDialog.FilterIndex)
                 {
@@ -947,7 +951,7 @@ namespace VennPlex
             Point p = e.Location;
             Rectangle rect;
             Size panelsz = splitContainer1.Panel1.ClientSize;
-            Image image = (Image)metafile.Clone();
+            Image image = metafile;
             float vratio = (float)panelsz.Height / (float)image.Height;
             float hratio = (float)panelsz.Width / (float)image.Width;
             float ratio = 1;
@@ -961,14 +965,17 @@ namespace VennPlex
             p.X = (int)(p.X / ratio / graphScan);
             p.Y = (int)(p.Y / ratio / graphScan);
 
+            Point[] textPoints = set4TextPoint;
             switch (totalStes)
             {
                 case 2:
                     {
+                        textPoints = set2TextPoint;
                         break;
                     }
                 case 3:
                     {
+                        textPoints = set3TextPoint;
                         break;
                     }
                 case 4:
@@ -979,10 +986,11 @@ namespace VennPlex
 
             // Each rectangle is tested three times, shifted by one line each time, for the up,
             // contra and down rows around the anchor point.
-            for (int i = 0; i < 9; i++)//each Perm
+            // The last anchor of each layout is not a region.
+            for (int i = 0; i < textPoints.Length - 1; i++)//each Perm
             {
                 //we need update the first rect only
-                rect = new Rectangle(set4TextPoint[i], textSize);
+                rect = new Rectangle(textPoints[i], textSize);
                 // The line step is the font height converted back to unscaled units, so that it
                 // matches p.
                 titleOffset = (int)((float)(textFonts[0].Height) * 1.2 / graphScan);
@@ -1202,9 +1210,10 @@ namespace VennPlex
             {
                 rect.Height = rect.Width * mf.Height / mf.Width;
             }
-            splitContainer1.Panel1.CreateGraphics().DrawImage(mf, rect);
+            using (Graphics panelGraphics = splitContainer1.Panel1.CreateGraphics()) panelGraphics.DrawImage(mf, rect);
 
             // connet to save function
+            if (metafile != null) metafile.Dispose();
             metafile = (Metafile)mf.Clone();
             mf.Dispose();
             base.OnPaint(e);

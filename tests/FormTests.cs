@@ -167,7 +167,9 @@ public class FormTests : IDisposable
 
     [Theory]
     [InlineData("a,1,b,1", "DrawTwoSets", 300, 700, 254, 254, 162)]
+    [InlineData("a,1,a,1", "DrawTwoSets", 1700, 300, 255, 255, 255)]
     [InlineData("a,1,b,1,c,1", "DrawThreeSets", 672, 403, 254, 254, 162)]
+    [InlineData("a,1,b,1,b,1", "DrawThreeSets", 672, 403, 254, 254, 162)]
     [InlineData("a,1,b,1,c,1,d,1", "DrawFourSets", 650, 1192, 162, 162, 254)]
     public void DrawShowsListColourInItsCircle(string rows, string method, int x, int y, int r, int g, int b)
     {
