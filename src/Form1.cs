@@ -25,7 +25,7 @@ namespace VennPlex
         /// </summary>
         MemoryStream ms = new MemoryStream();
         ushort[] sortType = new ushort[65523];
-        private int totalStes = 4;
+        private int totalSets = 4;
 
         Pen blackPen = new Pen(Color.FromArgb(128, 0, 0, 0), 1);
         static System.Drawing.Point set3Base = new System.Drawing.Point(-40, -46);
@@ -55,7 +55,7 @@ namespace VennPlex
         SolidBrush Set4Brush = new SolidBrush(Color.FromArgb(128, 254, 70, 70));
         SolidBrush Set5Brush = new SolidBrush(Color.FromArgb(128, 255, 0, 255));
         SolidBrush Set6Brush = new SolidBrush(Color.FromArgb(128, 255, 0, 255));
-        private double scanle = 1;
+        private double aspectRatio = 1;
 
         // init in default for sets
         #region initstring
@@ -222,7 +222,7 @@ namespace VennPlex
         /// <summary>
         /// The rectangle built from this point at the end of DrawFourSets is not drawn.
         /// </summary>
-        Point lengent = new Point(550, 210);
+        Point legend = new Point(550, 210);
         Label[] inforLab = new Label[48];
         Font[] textFonts = new Font[48];
         SolidBrush[] fontBrush = new SolidBrush[48];
@@ -694,8 +694,8 @@ namespace VennPlex
                 }
             }
 
-            Rectangle legengRect = new Rectangle(lengent, new Size((int)(textFonts[0].Size * 5), textFonts[0].Height));
-            legengRect.Width = (int)(legengRect.Width * graphScan); legengRect.Height = (int)(legengRect.Height * graphScan);
+            Rectangle legendRect = new Rectangle(legend, new Size((int)(textFonts[0].Size * 5), textFonts[0].Height));
+            legendRect.Width = (int)(legendRect.Width * graphScan); legendRect.Height = (int)(legendRect.Height * graphScan);
         }
         #endregion
 
@@ -768,10 +768,10 @@ namespace VennPlex
                         {
                             string[] instr = inline.Split(',');
                             //check number of sets
-                            if (j == 0) totalStes = instr.Length / 2;
+                            if (j == 0) totalSets = instr.Length / 2;
                             else
                             {
-                                if (2 > totalStes || 4 < totalStes || totalStes != instr.Length / 2)
+                                if (2 > totalSets || 4 < totalSets || totalSets != instr.Length / 2)
                                 {
                                     MessageBox.Show("CSV file malformed. Some data could be lost.", "Attention",MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                     break;
@@ -799,7 +799,7 @@ namespace VennPlex
                 else return;
 
                 int loopnum = 0;
-                switch (totalStes)
+                switch (totalSets)
                 {
                     case 2: loopnum = 9; break;
                     case 3: loopnum = 21; break;
@@ -813,68 +813,68 @@ namespace VennPlex
 
                 // With any other list count nothing is classified, and the counts stay at zero
                 // after the reset.
-                if (totalStes == 2 || totalStes == 3 || totalStes == 4)
+                if (totalSets == 2 || totalSets == 3 || totalSets == 4)
                 {
                     foreach (string nm in names)
                     {
                         ArrayList tmpids = new ArrayList();
-                        int inds = 0; int sets = 0; int precisortind = 0; int totalcnt = 0;
-                        for (int j = 0; j < totalStes; j++)
+                        int mask = 0; int direction = 0; int slot = 0; int totalcnt = 0;
+                        for (int j = 0; j < totalSets; j++)
                         {
                             // IndexOf finds only the first occurrence, so a gene listed twice in
                             // one list counts once, using the perm of its first row.
                             int pm = ids[j].IndexOf(nm);
                             if (pm != -1)
                             {
-                                inds += (int)Math.Pow(10, j);
+                                mask += (int)Math.Pow(10, j);
                                 // Any perm text containing a minus sign counts as down. Everything
                                 // else, including text that is not a number, counts as up.
-                                if (perms[j][pm].ToString().Contains("-")) { sets--; totalcnt++; }
-                                else { sets++; totalcnt++; }
+                                if (perms[j][pm].ToString().Contains("-")) { direction--; totalcnt++; }
+                                else { direction++; totalcnt++; }
                                 tmpids.Add(j); tmpids.Add(perms[j][pm].ToString());
                             }
                         }
 
-                        // Each list that holds the gene adds 10^j to inds, so its decimal digits
+                        // Each list that holds the gene adds 10^j to mask, so its decimal digits
                         // act as a membership mask: list 1 gives 1, list 2 gives 10, lists 1 and 3
                         // give 101. The mask is mapped to the first of the region's three slots,
                         // so the regions fall in binary order of the mask and each takes three
                         // consecutive entries of resultNum.
-                        if (inds == 1) precisortind = 0;
-                        if (inds == 10) precisortind = 3;
-                        if (inds == 11) precisortind = 6;
-                        if (inds == 100) precisortind = 9;
-                        if (inds == 101) precisortind = 12;
-                        if (inds == 110) precisortind = 15;
-                        if (inds == 111) precisortind = 18;
-                        if (inds == 1000) precisortind = 21;
-                        if (inds == 1001) precisortind = 24;
-                        if (inds == 1010) precisortind = 27;
-                        if (inds == 1011) precisortind = 30;
-                        if (inds == 1100) precisortind = 33;
-                        if (inds == 1101) precisortind = 36;
-                        if (inds == 1110) precisortind = 39;
-                        if (inds == 1111) precisortind = 42;
+                        if (mask == 1) slot = 0;
+                        if (mask == 10) slot = 3;
+                        if (mask == 11) slot = 6;
+                        if (mask == 100) slot = 9;
+                        if (mask == 101) slot = 12;
+                        if (mask == 110) slot = 15;
+                        if (mask == 111) slot = 18;
+                        if (mask == 1000) slot = 21;
+                        if (mask == 1001) slot = 24;
+                        if (mask == 1010) slot = 27;
+                        if (mask == 1011) slot = 30;
+                        if (mask == 1100) slot = 33;
+                        if (mask == 1101) slot = 36;
+                        if (mask == 1110) slot = 39;
+                        if (mask == 1111) slot = 42;
 
-                        // sets counts +1 for each up and -1 for each down entry, and totalcnt
-                        // counts the lists that hold the gene. If all entries agree, sets equals
+                        // direction counts +1 for each up and -1 for each down entry, and totalcnt
+                        // counts the lists that hold the gene. If all entries agree, direction equals
                         // +totalcnt or -totalcnt. Otherwise the gene is contra-regulated and goes
                         // in the region's second slot. Example: a gene up in list 1 and down in
-                        // list 3 gives inds 101, base 12, sets 0 and totalcnt 2, so it lands in
+                        // list 3 gives mask 101, base 12, direction 0 and totalcnt 2, so it lands in
                         // slot 13.
-                        if (sets != -totalcnt && sets != totalcnt) precisortind++;
+                        if (direction != -totalcnt && direction != totalcnt) slot++;
                         // All down goes in the third slot. For example, down in lists 1 and 3
-                        // gives sets -2, which equals -totalcnt, so the slot is 12 + 2 = 14. All
+                        // gives direction -2, which equals -totalcnt, so the slot is 12 + 2 = 14. All
                         // up keeps the base slot.
-                        if (sets == -totalcnt) precisortind = precisortind + 2;
+                        if (direction == -totalcnt) slot = slot + 2;
                         // resultCpy keeps the loaded counts so that Result can restore them after
                         // Sequence has overwritten resultNum.
-                        resultNum[precisortind]++; resultCpy[precisortind]++;
-                        resultNames[precisortind].Add(nm);
+                        resultNum[slot]++; resultCpy[slot]++;
+                        resultNames[slot].Add(nm);
                         // The ids are stored as one comma-joined string of pairs, list index then
                         // the perm value, for example "0,+,2,-". The region export splits this
                         // string back into pairs.
-                        resultIds[precisortind].Add(String.Join(",", tmpids.ToArray()));
+                        resultIds[slot].Add(String.Join(",", tmpids.ToArray()));
                     }
                 }
 
@@ -890,7 +890,7 @@ namespace VennPlex
         private void resultToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int loopnum = 0;
-            switch (totalStes)
+            switch (totalSets)
             {
                 case 2: loopnum = 9; break;
                 case 3: loopnum = 21; break;
@@ -905,7 +905,7 @@ namespace VennPlex
         private void sequenceToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int loopnum = 0;
-            switch (totalStes)
+            switch (totalSets)
             {
                 case 2: loopnum = 9; break;
                 case 3: loopnum = 21; break;
@@ -966,7 +966,7 @@ namespace VennPlex
             p.Y = (int)(p.Y / ratio / graphScan);
 
             Point[] textPoints = set4TextPoint;
-            switch (totalStes)
+            switch (totalSets)
             {
                 case 2:
                     {
@@ -1025,7 +1025,7 @@ namespace VennPlex
                 return;
             }
             int outnum = 0;
-            switch (totalStes)
+            switch (totalSets)
             {
                 case 2: outnum = 9; break;
                 case 3: outnum = 21; break;
@@ -1040,7 +1040,7 @@ namespace VennPlex
             else
             {
                 // Excel cells are 1-based, so row 1 is the header and genes start at row 2.
-                for (int j = 0; j < totalStes; j++)
+                for (int j = 0; j < totalSets; j++)
                 {
                     // Column 1 holds the gene name. List j goes in column j+2, matching the list
                     // index stored in resultIds.
@@ -1050,12 +1050,12 @@ namespace VennPlex
                 {
                     ws.Cells[i + 2, 1] = resultNames[region][i];
                     //split ids
-                    string[] tdrow = resultIds[region][i].ToString().Split(',');
-                    for (int j = 0; j < tdrow.Length; j += 2)
+                    string[] idPairs = resultIds[region][i].ToString().Split(',');
+                    for (int j = 0; j < idPairs.Length; j += 2)
                     {
                         // The pairs are list index and perm. The perm is written under that list's
                         // column, and lists that do not hold the gene stay blank.
-                        ws.Cells[i + 2, Convert.ToInt32(tdrow[j]) + 2] = tdrow[j + 1];
+                        ws.Cells[i + 2, Convert.ToInt32(idPairs[j]) + 2] = idPairs[j + 1];
                     }
                 }
                 saveFileDialog1.Filter = "XLS file|*.xls";
@@ -1071,7 +1071,7 @@ namespace VennPlex
         private void exportTextToolStripMenuItem_Click(object sender, EventArgs e)
         {
             int outnum = 0;
-            switch (totalStes)
+            switch (totalSets)
             {
                 case 2: outnum = 9; break;
                 case 3: outnum = 21; break;
@@ -1089,18 +1089,18 @@ namespace VennPlex
             // commas only.
             for (int i = 0; true; i++)
             {
-                bool hak = true; //seek if it's the last of a row
+                bool lastRow = true; //seek if it's the last of a row
                 for (int j = 0; j < outnum; j++)
                 {
                     if (resultNames[j].Count > i)
                     {
                         outline.Append(resultNames[j][i] + ",");
-                        hak = false;
+                        lastRow = false;
                     }
                     else outline.Append(",");
                 }
                 outline.AppendLine();
-                if (hak) break;
+                if (lastRow) break;
             }
 
             saveFileDialog1.Filter = "CSV file|*.csv";
@@ -1118,7 +1118,7 @@ namespace VennPlex
             Excel.Workbook wkbook = excelApp.Workbooks.Add(Type.Missing);
             Excel.Worksheet ws = (Excel.Worksheet)wkbook.ActiveSheet;
             int outnum = 0;
-            switch (totalStes)
+            switch (totalSets)
             {
                 case 2: outnum = 9; break;
                 case 3: outnum = 21; break;
@@ -1132,17 +1132,17 @@ namespace VennPlex
             // row is not written here.
             for (int i = 0; true; i++)
             {
-                bool hak = true; //seek if it's the last of a row
+                bool lastRow = true; //seek if it's the last of a row
                 for (int j = 0; j < outnum; j++)
                 {
                     if (resultNames[j].Count > i)
                     {
                         ws.Cells[i + 2, j + 1] = resultNames[j][i];
 
-                        hak = false;
+                        lastRow = false;
                     }
                 }
-                if (hak) break;
+                if (lastRow) break;
             }
             saveFileDialog1.Filter = "XLS file|*.xls";
             saveFileDialog1.ShowDialog();
@@ -1178,7 +1178,7 @@ namespace VennPlex
             Graphics metaGraphics = Graphics.FromImage((Image)mf);//draw & get Object
 
             // select diff function
-            switch (totalStes)
+            switch (totalSets)
             {
                 case 2: DrawTwoSets(metaGraphics); break;
                 case 3: DrawThreeSets(metaGraphics); break;
@@ -1198,7 +1198,7 @@ namespace VennPlex
             Rectangle rect = splitContainer1.Panel1.ClientRectangle;
             p = (double)mf.Height / (double)mf.Width;//from
             q = (double)rect.Height / (double)rect.Width;//to
-            scanle = (double)mf.Width / mf.Height;
+            aspectRatio = (double)mf.Width / mf.Height;
             //picture can't exceed the rect
             if (p > q)
             {
