@@ -19,16 +19,16 @@ namespace VennPlex
         private void InitializeComponent()
         {
             this.menuStrip1 = new System.Windows.Forms.MenuStrip();
-            this.loadToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.loadToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.loadFromxlsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.loadFromcsvToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.saveAsxlsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.saveDataToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.savePictureToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.sequenceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.resultToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.resultToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
             this.saveRegionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.menuStrip1.SuspendLayout();
@@ -39,10 +39,10 @@ namespace VennPlex
             // menuStrip1
             // 
             this.menuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.loadToolStripMenuItem,
+            this.fileToolStripMenuItem,
             this.aboutToolStripMenuItem,
-            this.resultToolStripMenuItem,
-            this.resultToolStripMenuItem1});
+            this.sequenceToolStripMenuItem,
+            this.resultToolStripMenuItem});
             this.menuStrip1.Location = new System.Drawing.Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new System.Drawing.Size(500, 24);
@@ -50,33 +50,33 @@ namespace VennPlex
             this.menuStrip1.Text = "menuStrip1";
             this.menuStrip1.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.menuStrip1_ItemClicked);
             // 
-            // loadToolStripMenuItem
+            // fileToolStripMenuItem
             // 
-            this.loadToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.loadToolStripMenuItem1,
+            this.fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.loadFromxlsToolStripMenuItem,
             this.loadFromcsvToolStripMenuItem,
             this.saveAsxlsToolStripMenuItem,
             this.saveDataToolStripMenuItem,
             this.saveRegionToolStripMenuItem,
             this.savePictureToolStripMenuItem,
             this.exitToolStripMenuItem});
-            this.loadToolStripMenuItem.Name = "loadToolStripMenuItem";
-            this.loadToolStripMenuItem.Size = new System.Drawing.Size(35, 20);
-            this.loadToolStripMenuItem.Text = "File";
+            this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+            this.fileToolStripMenuItem.Size = new System.Drawing.Size(35, 20);
+            this.fileToolStripMenuItem.Text = "File";
             // 
-            // loadToolStripMenuItem1
+            // loadFromxlsToolStripMenuItem
             // 
-            this.loadToolStripMenuItem1.Name = "loadToolStripMenuItem1";
-            this.loadToolStripMenuItem1.Size = new System.Drawing.Size(152, 22);
-            this.loadToolStripMenuItem1.Text = "Load from .xls";
-            this.loadToolStripMenuItem1.Click += new System.EventHandler(this.loadToolStripMenuItem_Click);
+            this.loadFromxlsToolStripMenuItem.Name = "loadFromxlsToolStripMenuItem";
+            this.loadFromxlsToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+            this.loadFromxlsToolStripMenuItem.Text = "Load from .xls";
+            this.loadFromxlsToolStripMenuItem.Click += new System.EventHandler(this.loadFromxlsToolStripMenuItem_Click);
             // 
             // loadFromcsvToolStripMenuItem
             // 
             this.loadFromcsvToolStripMenuItem.Name = "loadFromcsvToolStripMenuItem";
             this.loadFromcsvToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
             this.loadFromcsvToolStripMenuItem.Text = "Load from .csv";
-            this.loadFromcsvToolStripMenuItem.Click += new System.EventHandler(this.loadcsvToolStripMenuItemClock);
+            this.loadFromcsvToolStripMenuItem.Click += new System.EventHandler(this.loadFromcsvToolStripMenuItem_Click);
             // 
             // saveAsxlsToolStripMenuItem
             // 
@@ -113,19 +113,19 @@ namespace VennPlex
             this.aboutToolStripMenuItem.Text = "About";
             this.aboutToolStripMenuItem.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
             // 
+            // sequenceToolStripMenuItem
+            // 
+            this.sequenceToolStripMenuItem.Name = "sequenceToolStripMenuItem";
+            this.sequenceToolStripMenuItem.Size = new System.Drawing.Size(66, 20);
+            this.sequenceToolStripMenuItem.Text = "Sequence";
+            this.sequenceToolStripMenuItem.Click += new System.EventHandler(this.sequenceToolStripMenuItem_Click);
+            // 
             // resultToolStripMenuItem
             // 
             this.resultToolStripMenuItem.Name = "resultToolStripMenuItem";
-            this.resultToolStripMenuItem.Size = new System.Drawing.Size(66, 20);
-            this.resultToolStripMenuItem.Text = "Sequence";
-            this.resultToolStripMenuItem.Click += new System.EventHandler(this.sequenceToolStripMenuItem_Click);
-            // 
-            // resultToolStripMenuItem1
-            // 
-            this.resultToolStripMenuItem1.Name = "resultToolStripMenuItem1";
-            this.resultToolStripMenuItem1.Size = new System.Drawing.Size(49, 20);
-            this.resultToolStripMenuItem1.Text = "Result";
-            this.resultToolStripMenuItem1.Click += new System.EventHandler(this.resultToolStripMenuItem_Click);
+            this.resultToolStripMenuItem.Size = new System.Drawing.Size(49, 20);
+            this.resultToolStripMenuItem.Text = "Result";
+            this.resultToolStripMenuItem.Click += new System.EventHandler(this.resultToolStripMenuItem_Click);
             // 
             // splitContainer1
             // 
@@ -169,12 +169,12 @@ namespace VennPlex
         }
 
         private System.Windows.Forms.MenuStrip menuStrip1;
-        private System.Windows.Forms.ToolStripMenuItem loadToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem sequenceToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem resultToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem resultToolStripMenuItem1;
         private System.Windows.Forms.SplitContainer splitContainer1;
-        private System.Windows.Forms.ToolStripMenuItem loadToolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem loadFromxlsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem savePictureToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem saveDataToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;

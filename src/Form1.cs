@@ -700,13 +700,13 @@ namespace VennPlex
         #endregion
 
         #region Load data
-        private void loadcsvToolStripMenuItemClock(object sender, EventArgs e)
+        private void loadFromcsvToolStripMenuItem_Click(object sender, EventArgs e)
         {
             openFileDialog1.FileName = "*.csv";
             loadData(false);
         }
 
-        private void loadToolStripMenuItem_Click(object sender, EventArgs e)
+        private void loadFromxlsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             openFileDialog1.FileName = "*.xls";
             loadData(true);

@@ -148,18 +148,18 @@ public class FormTests : IDisposable
         Click("loadFromcsvToolStripMenuItem", Write("in.csv", rows));
         string slots = Slots(), ids = Ids(43);
         Click("loadFromcsvToolStripMenuItem", Write("other.csv", TwoLists));
-        Assert.Empty(Click("loadToolStripMenuItem1", Write("in.xls", rows)));
+        Assert.Empty(Click("loadFromxlsToolStripMenuItem", Write("in.xls", rows)));
         Assert.Equal(slots, Slots());
         Assert.Equal(ids, Ids(43));
-        Click("loadToolStripMenuItem1", (string)null);
+        Click("loadFromxlsToolStripMenuItem", (string)null);
         Assert.Equal(slots, Slots());
     }
 
     [Theory]
     [InlineData("loadFromcsvToolStripMenuItem", "bad.csv", "a,1,b,1\nc,1,d,1,e,1\n", "CSV file malformed. Some data could be lost.")]
-    [InlineData("loadToolStripMenuItem1", "bad.xls", "a,1,b,1\nc,1,d,1,e,1\n", "CSV file malformed. Some data could be lost.")]
+    [InlineData("loadFromxlsToolStripMenuItem", "bad.xls", "a,1,b,1\nc,1,d,1,e,1\n", "CSV file malformed. Some data could be lost.")]
     [InlineData("loadFromcsvToolStripMenuItem", "bad.csv", "a,1,b,1,c,1,d,1,e,1\n", "Input Error: Check validity of input file.")]
-    [InlineData("loadToolStripMenuItem1", "bad.txt", "a,1,b,1\n", "Input Error: Check validity of input file.")]
+    [InlineData("loadFromxlsToolStripMenuItem", "bad.txt", "a,1,b,1\n", "Input Error: Check validity of input file.")]
     public void LoadShowsErrors(string item, string name, string rows, string message)
     {
         Assert.Equal(new[] { message }, Click(item, Write(name, rows)));
@@ -187,9 +187,9 @@ public class FormTests : IDisposable
     public void SequenceThenResultRestoresCounts()
     {
         Click("loadFromcsvToolStripMenuItem", Write("in.csv", TwoLists));
-        Click("resultToolStripMenuItem");
+        Click("sequenceToolStripMenuItem");
         Assert.Equal(Enumerable.Range(0, 9), ((int[])Field("resultNum")).Take(9));
-        Click("resultToolStripMenuItem1");
+        Click("resultToolStripMenuItem");
         Assert.Equal("0:c 5:d 7:a 8:b", Slots());
     }
 
