@@ -311,7 +311,7 @@ namespace VennPlex
             metaGraphics.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, (int)(400 * graphScan), (int)(225 * graphScan)));
 
             // draw venn diagram
-            double ratio = (double)(resultNum[0] + resultNum[2]) / (double)(resultNum[3] + resultNum[5]);
+            double ratio = (double)(resultNum[0] + resultNum[2]) / (resultNum[3] + resultNum[5]);
             // Two lists with no genes of their own are as large as each other.
             if (double.IsNaN(ratio)) ratio = 1;
             // A positive ratio means list 1 has at least as many genes as list 2. Otherwise the
@@ -392,7 +392,7 @@ namespace VennPlex
                 set2TextRect.Height = (int)(set2TextRect.Height * graphScan);
                 // The font size is set from graphScan each time, so repeated paints keep the size
                 // at 12*graphScan.
-                textFonts[i] = new Font(textFonts[i].FontFamily, (float)(12 * graphScan));
+                textFonts[i] = new Font(textFonts[i].FontFamily, showFontSize);
                 set2TextRect.Offset(0, (int)(-(textFonts[i].Height * 1.2)));
                 for (int j = 0; j < 3; j++)//each number
                 {
@@ -436,13 +436,13 @@ namespace VennPlex
                 {
                     // Example: totals of 40, 20 and 10 shrink circleSize by min(100, 2*25) = 50
                     // and grow radius2 by min(100, 4*25) = 100.
-                    circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
-                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
+                    circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)set2Sum / Math.Max(1, set3Sum)) * 5 * graphScan));
+                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)set1Sum / Math.Max(1, set3Sum)) * 5 * graphScan));
                 }
                 else
                 {
-                    radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
-                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
+                    radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)set3Sum / Math.Max(1, set2Sum)) * 5 * graphScan));
+                    radius2 += Math.Min((int)(20 * graphScan), (int)(((double)set1Sum / Math.Max(1, set2Sum)) * 5 * graphScan));
                 }
             }
             else
@@ -451,26 +451,26 @@ namespace VennPlex
                 {
                     if (set1Sum > set3Sum)
                     {
-                        circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
-                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set3Sum)) * 5 * graphScan));
+                        circleSize -= Math.Min((int)(20 * graphScan), (int)(((double)set1Sum / Math.Max(1, set3Sum)) * 5 * graphScan));
+                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)set2Sum / Math.Max(1, set3Sum)) * 5 * graphScan));
                     }
                     else
                     {
-                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
-                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
+                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)set3Sum / Math.Max(1, set1Sum)) * 5 * graphScan));
+                        radius3 += Math.Min((int)(20 * graphScan), (int)(((double)set2Sum / Math.Max(1, set1Sum)) * 5 * graphScan));
                     }
                 }
                 else
                 {
                     if (set2Sum > set1Sum)
                     {
-                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)(set2Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
-                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set1Sum)) * 5 * graphScan));
+                        radius2 -= Math.Min((int)(20 * graphScan), (int)(((double)set2Sum / Math.Max(1, set1Sum)) * 5 * graphScan));
+                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)set3Sum / Math.Max(1, set1Sum)) * 5 * graphScan));
                     }
                     else
                     {
-                        radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)(set1Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
-                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)(set3Sum) / (double)Math.Max(1, set2Sum)) * 5 * graphScan));
+                        radius3 -= Math.Min((int)(20 * graphScan), (int)(((double)set1Sum / Math.Max(1, set2Sum)) * 5 * graphScan));
+                        circleSize += Math.Min((int)(20 * graphScan), (int)(((double)set3Sum / Math.Max(1, set2Sum)) * 5 * graphScan));
                     }
                 }
             }
@@ -543,7 +543,7 @@ namespace VennPlex
                 Rectangle set3TextRect = new Rectangle(p1, textSize);
                 set3TextRect.Width = (int)(set3TextRect.Width * graphScan);
                 set3TextRect.Height = (int)(set3TextRect.Height * graphScan);
-                textFonts[i] = new Font(textFonts[i].FontFamily, (float)(12 * graphScan));
+                textFonts[i] = new Font(textFonts[i].FontFamily, showFontSize);
                 // The start is moved up one line, so the middle count lands on the anchor point.
                 set3TextRect.Offset(0, (int)(-(textFonts[i].Height * 1.2)));
                 for (int j = 0; j < 3; j++)
@@ -588,11 +588,11 @@ namespace VennPlex
             // 430) in unscaled units and then shifted by (70, -160). This gives the usual
             // four-ellipse layout.
             Matrix mx = new Matrix();
-            mx.RotateAt(45, new PointF((float)(200) * (float)graphScan
-                , (float)(430) * (float)graphScan));
+            mx.RotateAt(45, new PointF(200 * (float)graphScan
+                , 430 * (float)graphScan));
             // The translation parts are truncated to int before use, which matches the integer
             // offsets used elsewhere.
-            var mx2 = new Matrix((float)1, 0, 0, (float)1, (float)(int)(70 * graphScan), (float)(int)(-160 * graphScan));
+            var mx2 = new Matrix(1, 0, 0, 1, (int)(70 * graphScan), (int)(-160 * graphScan));
             mx2.Multiply(mx);
 
             metaGraphics.Transform = mx2;
@@ -668,7 +668,7 @@ namespace VennPlex
                 set4TextRect.Height = (int)(set4TextRect.Height * graphScan);
                 // The start point is moved up by one line height, so that the middle number sits
                 // on the point from set4TextPoint.
-                textFonts[i] = new Font(textFonts[i].FontFamily, (float)(12 * graphScan));
+                textFonts[i] = new Font(textFonts[i].FontFamily, showFontSize);
                 // With graphScan 5 the font is 60 pt, and the rectangle moves up by 1.2 times its
                 // pixel height.
                 set4TextRect.Offset(0, (int)(-(textFonts[i].Height * 1.2)));
@@ -928,7 +928,6 @@ namespace VennPlex
 
             if (fileDialog.FileName != "")
             {
-                Image image = metafile;
                 // FilterIndex is 1-based and follows the order of the Filter string.
                 switch (fileDialog.FilterIndex)
                 {
@@ -951,9 +950,8 @@ namespace VennPlex
             Point p = e.Location;
             Rectangle rect;
             Size panelsz = splitContainer1.Panel1.ClientSize;
-            Image image = metafile;
-            float vratio = (float)panelsz.Height / (float)image.Height;
-            float hratio = (float)panelsz.Width / (float)image.Width;
+            float vratio = (float)panelsz.Height / metafile.Height;
+            float hratio = (float)panelsz.Width / metafile.Width;
             float ratio = 1;
             int titleOffset;
 
@@ -993,7 +991,7 @@ namespace VennPlex
                 rect = new Rectangle(textPoints[i], textSize);
                 // The line step is the font height converted back to unscaled units, so that it
                 // matches p.
-                titleOffset = (int)((float)(textFonts[0].Height) * 1.2 / graphScan);
+                titleOffset = (int)(textFonts[0].Height * 1.2 / graphScan);
                 rect.Offset(0, -titleOffset);
                 if (rect.Contains(p)) { MessageBox.Show("Up: " + i.ToString()); }
                 rect.Offset(0, titleOffset);
@@ -1175,7 +1173,7 @@ namespace VennPlex
             IntPtr hdc = graph.GetHdc();
             Metafile mf = new Metafile(ms, hdc);
 
-            Graphics metaGraphics = Graphics.FromImage((Image)mf);//draw & get Object
+            Graphics metaGraphics = Graphics.FromImage(mf);//draw & get Object
 
             // select diff function
             switch (totalSets)
@@ -1194,10 +1192,9 @@ namespace VennPlex
             // Redraw on resizing panel
             // Redraw Metafile
             double p = 0; double q = 0;//for ratio
-            Size sz;
             Rectangle rect = splitContainer1.Panel1.ClientRectangle;
-            p = (double)mf.Height / (double)mf.Width;//from
-            q = (double)rect.Height / (double)rect.Width;//to
+            p = (double)mf.Height / mf.Width;//from
+            q = (double)rect.Height / rect.Width;//to
             aspectRatio = (double)mf.Width / mf.Height;
             //picture can't exceed the rect
             if (p > q)
