@@ -390,7 +390,7 @@ namespace VennPlex
                 Rectangle set2TextRect = new Rectangle(p1, textSize);
                 set2TextRect.Width = (int)(set2TextRect.Width * graphScan);
                 set2TextRect.Height = (int)(set2TextRect.Height * graphScan);
-                // The font size is set from graphScan each time, so repeated paints keep the size
+                // The font size is set from showFontSize each time, so repeated paints keep the size
                 // at 12*graphScan.
                 textFonts[i] = new Font(textFonts[i].FontFamily, showFontSize);
                 set2TextRect.Offset(0, (int)(-(textFonts[i].Height * 1.2)));
